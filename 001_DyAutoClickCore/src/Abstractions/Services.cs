@@ -14,7 +14,7 @@ public interface IWindowBinder
 
 public interface IScreenCaptureService
 {
-    Task<byte[]> CaptureWindowAsync(BoundWindowInfo window, CancellationToken cancellationToken);
+    Task<byte[]?> CaptureWindowAsync(BoundWindowInfo window, CancellationToken cancellationToken);
 }
 
 public interface IOcrService
@@ -28,7 +28,7 @@ public interface IDetectionService
     /// Settings arrive with each call, so one service instance follows whatever settings the caller
     /// passes at that time.
     /// </summary>
-    Task<DetectionResult> DetectAsync(
+    Task<DetectionResult?> DetectAsync(
         BoundWindowInfo window,
         AppSettings settings,
         CancellationToken cancellationToken);

@@ -579,9 +579,7 @@ public class StreamerProfile : INotifyPropertyChanged
 
     public event PropertyChangedEventHandler? PropertyChanged;
     /// <summary>
-    /// This overload has no CallerMemberName, so the bare OnPropertyChanged() calls above raise
-    /// with a null name. The INotifyPropertyChanged convention treats a null name as "all
-    /// properties changed".
+    /// The bare OnPropertyChanged() calls above raise the name of the property that calls them.
     /// </summary>
-    public void OnPropertyChanged(string? name = null) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+    public void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string? name = null) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
 }
