@@ -82,11 +82,11 @@ public sealed class DetectionTests
     private sealed class FixedOcr(params OcrTextResult[] results) : IOcrService
     {
         public Task<List<OcrTextResult>> RecognizeAsync(byte[] pngData, CancellationToken cancellationToken) =>
-            results.Length == 0 ? throw new InvalidOperationException() : Task.FromResult(results.ToList());
+            Task.FromResult(results.ToList());
     }
 
     [Fact]
-    public async Task Detect_GivesNullForNoCaptureOcrErrorOrKeywordOutsidePopup()
+    public async Task Detect_GivesNullForNoCaptureOcrErrorNoTextOrKeywordOutsidePopup()
     {
         var png = new byte[2000];
         var outside = new OcrTextResult { Text = "立即购买", CenterX = 941, CenterY = 300 };

@@ -37,7 +37,7 @@ public sealed class GdiScreenCaptureService : IScreenCaptureService
     private static extern bool PrintWindow(IntPtr hWnd, IntPtr hDC, uint nFlags);
 
     [DllImport("user32.dll")]
-    private static extern bool GetWindowRect(IntPtr hWnd, out RECT lpRect);
+    internal static extern bool GetWindowRect(IntPtr hWnd, out RECT lpRect);
 
     [DllImport("user32.dll")]
     private static extern IntPtr GetDC(IntPtr hWnd);
@@ -230,7 +230,7 @@ public sealed class GdiScreenCaptureService : IScreenCaptureService
     /// parameter.
     /// </summary>
     [StructLayout(LayoutKind.Sequential)]
-    private struct RECT
+    internal struct RECT
     {
         public int Left;
         public int Top;

@@ -3,27 +3,14 @@
  * into a screen point. The origin is the window rectangle's top-left, the corner that
  * GdiScreenCaptureService captures from; a window that can't be read gives (0,0).
  */
-using System.Runtime.InteropServices;
 using DyAutoClick.Core.Models;
 
 namespace DyAutoClick.Automation.Services;
 
 public static class WindowGeometry
 {
-    [DllImport("user32.dll")]
-    private static extern bool GetWindowRect(IntPtr hWnd, out RECT lpRect);
-
     public static (int X, int Y) GetCurrentScreenOrigin(BoundWindowInfo window)
     {
-        return GetWindowRect(window.Handle, out var rect) ? (rect.Left, rect.Top) : (0, 0);
-    }
-
-    [StructLayout(LayoutKind.Sequential)]
-    private struct RECT
-    {
-        public int Left;
-        public int Top;
-        public int Right;
-        public int Bottom;
+        return GdiScreenCaptureService.GetWindowRect(window.Handle, out var rect) ? (rect.Left, rect.Top) : (0, 0);
     }
 }
