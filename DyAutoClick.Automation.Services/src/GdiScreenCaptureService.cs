@@ -200,7 +200,7 @@ public sealed class GdiScreenCaptureService : IScreenCaptureService
             var sampleHeight = bmp.Height;
             if (sampleWidth < 10 || sampleHeight < 10) return true;
 
-            var centerPixel = bmp.GetPixel(sampleWidth / 5, sampleHeight / 5);
+            var referencePixel = bmp.GetPixel(sampleWidth / 5, sampleHeight / 5);
             var cols = 5;
             var rows = 5;
             var allSame = true;
@@ -212,7 +212,7 @@ public sealed class GdiScreenCaptureService : IScreenCaptureService
                     var px = sampleWidth * col / (cols + 1);
                     var py = sampleHeight * row / (rows + 1);
                     var pixel = bmp.GetPixel(px, py);
-                    if (pixel.ToArgb() != centerPixel.ToArgb())
+                    if (pixel.ToArgb() != referencePixel.ToArgb())
                         allSame = false;
                 }
             }

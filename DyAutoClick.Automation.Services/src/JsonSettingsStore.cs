@@ -74,8 +74,8 @@ public sealed class JsonSettingsStore : ISettingsStore
 
     private static string BuildDefaultPath()
     {
-        var roaming = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-        var directory = Path.Combine(roaming, "DyAutoClick");
+        var localAppData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+        var directory = Path.Combine(localAppData, "DyAutoClick");
         return Path.Combine(directory, "settings.json");
     }
 }
